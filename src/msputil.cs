@@ -32,8 +32,17 @@ namespace HUtMSiTAPottNR
             Console.WriteLine();
             Console.WriteLine("Y O U ' R E   D E A D ! ! !");
             Console.WriteLine();
-            Console.Beep(350, 200);
-            Console.Beep(330, 900);
+            Beep(350, 200);
+            Beep(330, 900);
+        }
+
+        /* plays the tone where the console can, else rings the bell */
+        static public void Beep(int frequency, int duration)
+        {
+            if (OperatingSystem.IsWindows())
+                Console.Beep(frequency, duration);
+            else
+                Console.Beep();
         }
 
         static void Main(string[] args)

@@ -1948,9 +1948,9 @@ namespace HUtMSiTAPottNR
                 case 2:
                     Console.WriteLine("rrrrrrrrrRRRRRRRRRRRrrrrrrrrrrrrr!");
                     for (int j = 256; j <= 512; j += 5)
-                        Console.Beep(j, 3);
+                        Program.Beep(j, 3);
                     for (int j = (256 * 2) - 1; j >= 256; j -= 5)
-                        Console.Beep(j, 3);
+                        Program.Beep(j, 3);
                     Console.WriteLine("There now.  Wasn't that fun?");
                     break;
                 case 4:
@@ -2315,10 +2315,10 @@ namespace HUtMSiTAPottNR
 
             StatusLine();
 
-            Console.Beep(200, 375);
-            Console.Beep(224, 75);
-            Console.Beep(238, 225);
-            Console.Beep(200, 225);
+            Program.Beep(200, 375);
+            Program.Beep(224, 75);
+            Program.Beep(238, 225);
+            Program.Beep(200, 225);
 
             pantsed = false;
             beladona = false;
@@ -2667,7 +2667,7 @@ namespace HUtMSiTAPottNR
 
                         break;
                     default:
-                        Console.Beep(440, 300);
+                        Program.Beep(440, 300);
                         Console.WriteLine("Bad command, " + name + " the extra-terrestrial!");
                         break;
                 }
@@ -3370,11 +3370,11 @@ namespace HUtMSiTAPottNR
                         Console.WriteLine("OH NO, A PIT!");
                         r = 1400;
                         for (; r >= 1100; r -= 10)
-                            Console.Beep(r, 3);
+                            Program.Beep(r, 3);
                         Console.WriteLine("AAAAAAAAAAAH!");
                         r = 1090;
                         for (; r >= 500; r -= 10)
-                            Console.Beep(r, 3);
+                            Program.Beep(r, 3);
 
                         ++room;
 
@@ -3605,19 +3605,19 @@ namespace HUtMSiTAPottNR
                             else
                             {
                                 Console.WriteLine("A secret door!");
-                                Console.Beep(233 - 1, 150);
-                                Console.Beep(312 - 1, 150);
-                                Console.Beep(393 - 1, 150);
-                                Console.Beep(468 - 1, 300);
-                                Console.Beep(393 - 1, 150);
-                                Console.Beep(468 - 1, 450);
+                                Program.Beep(233 - 1, 150);
+                                Program.Beep(312 - 1, 150);
+                                Program.Beep(393 - 1, 150);
+                                Program.Beep(468 - 1, 300);
+                                Program.Beep(393 - 1, 150);
+                                Program.Beep(468 - 1, 450);
                                 state = 0;
                                 Console.WriteLine("Behind which is a secret room, containing:");
                                 GetTreasure();
                             }
                             break;
                         default:
-                            Console.Beep(440, 300);
+                            Program.Beep(440, 300);
                             Console.WriteLine("Bad command, " + name + " the meathead!");
                             break;
                     }
