@@ -59,7 +59,8 @@ namespace HUtMSiTAPottNR
             Console.Write("Want to restore an old character");
             if (YesNo() == true)
             {
-                c.LoadFile();
+                if (!c.LoadFile())
+                    return;
                 Console.Write("Wish to do more buying");
                 if (YesNo() == true)
                 {

@@ -241,6 +241,12 @@ namespace HUtMSiTAPottNR
                 return false;
             }
 
+            // now fiddle with the abilities, as generate() does
+            for (Abilities stat = Abilities.Str; stat <= Abilities.Wis; stat++)
+                FigureStuff(stat, stats[(int)stat]);
+
+            FigureClassStuff();
+
             return true;
         }
 
@@ -1079,8 +1085,7 @@ namespace HUtMSiTAPottNR
                       && char_class != CharClass.Ranger)
                 ExcStr = 0;
 
-            OldStr = stats[(int)Abilities.Str];
-            OldExcStr = ExcStr;
+            FigureClassStuff();
 
             // and blabber a bit at the player
 
@@ -1096,6 +1101,15 @@ namespace HUtMSiTAPottNR
             gold -= 10;
             WriteGold();
             Console.WriteLine(" gold marks.");
+        }
+
+        private void FigureClassStuff()
+        {
+            // What the character class keeps of the abilities, for a new
+            // character and a restored one alike.
+
+            OldStr = stats[(int)Abilities.Str];
+            OldExcStr = ExcStr;
 
             if (char_class != CharClass.MagicUser && char_class != CharClass.Illusionist)
             {
