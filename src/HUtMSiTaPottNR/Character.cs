@@ -466,14 +466,17 @@ namespace HUtMSiTAPottNR
                                 }
                             }
 
-                            Done = true; // for the "if" below
+                            Done = choice != 0; // for the "if" below
 
-                            Console.WriteLine("Done!");
-                            Console.WriteLine("You now have " + armors[choice].name + " armor [armor class " +
-                                (10 - choice) + "] (being worn)");
+                            if (Done)
+                            {
+                                Console.WriteLine("Done!");
+                                Console.WriteLine("You now have " + armors[choice].name + " armor [armor class " +
+                                    (10 - choice) + "] (being worn)");
 
-                            armor = (byte)choice;
-                            gold -= armors[choice].price;
+                                armor = (byte)choice;
+                                gold -= armors[choice].price;
+                            }
                         }
                     }
                 }
@@ -1085,6 +1088,9 @@ namespace HUtMSiTAPottNR
                       && char_class != CharClass.Ranger)
                 ExcStr = 0;
 
+            // and figure strength again without it
+            FigureStuff(Abilities.Str, stats[(int)Abilities.Str]);
+
             FigureClassStuff();
 
             // and blabber a bit at the player
@@ -1568,9 +1574,9 @@ namespace HUtMSiTAPottNR
                 }
                 if (plus1[(int)weapon] > 0)
                 {
-                    Console.Write(weapons[(int)weapon] + " +1 magic " + WeaponName[(int)char_class][(int)weapon]);
+                    Console.Write(plus1[(int)weapon] + " +1 magic " + WeaponName[(int)char_class][(int)weapon]);
 
-                    if (weapons[(int)weapon] > 1)
+                    if (plus1[(int)weapon] > 1)
                         Console.Write("s");
 
                     Console.WriteLine(" (for " + (2 + DmgBonus(weapon)) + "-" + (1 + 2 * ((int)weapon + 2) +
@@ -1579,9 +1585,9 @@ namespace HUtMSiTAPottNR
                 }
                 if (vorpal[(int)weapon] > 0)
                 {
-                    Console.Write(weapons[(int)weapon] + " vorpal " + WeaponName[(int)char_class][(int)weapon]);
+                    Console.Write(vorpal[(int)weapon] + " vorpal " + WeaponName[(int)char_class][(int)weapon]);
 
-                    if (weapons[(int)weapon] > 1)
+                    if (vorpal[(int)weapon] > 1)
                         Console.Write("s");
 
                     Console.WriteLine(" (for " + (4 + DmgBonus(weapon)) + "-" + (3 + 2 * ((int)weapon + 2) +
@@ -1655,7 +1661,7 @@ namespace HUtMSiTAPottNR
         {
             // Text message upon successfully casting a precipitation spell
 
-            Console.WriteLine("\016 I'm siiiiing-in' in the rain, jus' siiiiing-in' in the rain! \016");
+            Console.WriteLine("\u266B I'm siiiiing-in' in the rain, jus' siiiiing-in' in the rain! \u266B");
             Console.WriteLine("And now that you've rained on this " +
                 monsters[(int)monster].name + "'s parade,");
         }
@@ -2106,7 +2112,7 @@ namespace HUtMSiTAPottNR
                     }
                     else
                     {
-                        Console.WriteLine("\016 Lullaby ... and goodnight ... \016");
+                        Console.WriteLine("\u266B Lullaby ... and goodnight ... \u266B");
                         Console.WriteLine("(You sure you wouldn't rather be running a bard?)");
 
                         if (monster == MonstType.Tiamat)
@@ -2120,7 +2126,7 @@ namespace HUtMSiTAPottNR
                             Console.WriteLine("Cawwww ... shhhhhhw ... cawwww ... shhhhhhw .... You come around to each of");
                             Console.WriteLine("the slumberers in turn and hack their throats in half.");
 
-                            for (int j = 0; j < number; ++j)
+                            for (int j = number; j > 0; --j)
                             {
                                 if (!MonstTakeDmg(int.MaxValue, false, 20))
                                     return false;
@@ -2261,7 +2267,7 @@ namespace HUtMSiTAPottNR
                     else
                     {
                         Console.WriteLine("SpOOOOOOsh!");
-                        for (j = 0; j < number; ++j)
+                        for (j = number; j > 0; --j)
                         {
                             if (!MonstTakeDmg(2 * 16 + 15, false, 20))
                                 return false;
@@ -2541,7 +2547,7 @@ namespace HUtMSiTAPottNR
                             if (plus1[(int)Cur] > 0)
                             {
                                 Console.Write((char)((int)Cur + 's'));
-                                Console.WriteLine(" -- attack with a +1 magic" + WeaponName[(int)char_class][(int)Cur] +
+                                Console.WriteLine(" -- attack with a +1 magic " + WeaponName[(int)char_class][(int)Cur] +
                                     " (for " + ((2 + DmgBonus(Cur)) + "-" + (1 + 2 * ((int)Cur + 2) +
                                          DmgBonus(Cur))) + ")");
                             }

@@ -40,5 +40,46 @@ namespace HUtMSiTAPottNR.Tests
             Assert.Equal(made.weapons, back.weapons);
             Assert.Equal((made.OldStr, made.OldExcStr), (back.OldStr, back.OldExcStr));
         }
+
+        [Fact]
+        public void NonWarriorLosesWhatExceptionalStrengthGave()
+        {
+            var c = new Character { name = "Bob", rnd = new Random(47) };
+            string rolled = Play.Run(() => c.generate(), said => "8");
+            string seen = Buy(c, "0");
+
+            Assert.Contains("Strength:18\t\t(or 18/95 for a warrior:)(+2 to hit,+5 to damage)", rolled);
+            Assert.Contains("Your bare hands (for 3-5)", seen);
+        }
+
+        [Fact]
+        public void DecliningArmorBuysNothing()
+        {
+            var c = Play.Load(Play.Save("Bob", CharClass.Fighter));
+            string seen = Buy(c, "0", "0", "0");
+
+            Assert.Contains("Okay, hope you know what you're getting into....", seen);
+            Assert.DoesNotContain("Done!", seen);
+            Assert.DoesNotContain("You now have", seen);
+            Assert.Equal((0, 100d), (c.armor, c.gold));
+        }
+
+        [Fact]
+        public void SleepPutsEveryMonsterThereToTheSword()
+        {
+            var c = Play.Load(Play.Save("Merlin", CharClass.MagicUser, hp: 5000));
+            c.spells[0] = new Character.SpellType("sleep", 33);
+            c.rnd = new Random(13);
+            int commands = 0;
+            string seen = Play.Run(() => c.dungeon("magic-user", c.WeaponName[8]), said =>
+                said.Contains("COMMAND (") ? (commands++ == 0 ? "c" : null) :
+                said.Contains("Number of your choice") ? "1" : null);
+
+            string after = seen.Substring(seen.IndexOf("\u266B Lullaby ... and goodnight ... \u266B"));
+            Assert.Contains("3 kobolds!", seen);
+            Assert.Equal(3, Regex.Matches(after, "The kobold is dead!!").Count);
+            Assert.Contains("All clear.", after);
+            Assert.DoesNotContain("attacks", after);
+        }
     }
 }
