@@ -3296,7 +3296,7 @@ namespace HUtMSiTAPottNR
             }
             else
             {
-                Console.Write(gold);
+                Console.Write(gold.ToString("G15"));
             }
         }
 

@@ -51,6 +51,7 @@ namespace HUtMSiTAPottNR.Tests
         public void RoomCommands()
         {
             var c = Barbarian(5);
+            c.gold = 100d + 13d / 200 - 2 + 7d / 20 - 15;
             var commands = new[] { "?", "g", "h", "i", "c", "o", "s", "x", "a" };
             int next = 0;
             string seen = Play.Run(() => c.dungeon("barbarian", c.WeaponName[6]), said =>
@@ -59,7 +60,7 @@ namespace HUtMSiTAPottNR.Tests
 
             Assert.Contains("\"Hello, Conan, welcome to the dungeons of dragons!\"", seen);
             Assert.Contains("s -- Search for secret doors", seen);
-            Assert.Contains("You've accumulated 100 gold pieces in real coins", seen);
+            Assert.Contains("You've accumulated 83.415 gold pieces in real coins", seen);
             Assert.Contains("You're not a paladin, Conan the megalomaniacal!", seen);
             Assert.Contains("1 medium sized club (for 3-8)", seen);
             Assert.Contains("What treasure chest, Conan the dorkmid?!", seen);
