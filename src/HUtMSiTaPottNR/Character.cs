@@ -1044,6 +1044,7 @@ namespace HUtMSiTAPottNR
                 case CharClass.Paladin:
                 case CharClass.Fighter:
                 case CharClass.Barbarian:
+                case CharClass.Ranger:
                     // fighting males
                     gold = (double)(rnd.Next(1, 5) + rnd.Next(1, 5) + rnd.Next(1, 5) +
                  rnd.Next(1, 5) + rnd.Next(1, 5)) * 10;
@@ -3452,6 +3453,7 @@ namespace HUtMSiTAPottNR
                 }
 
                 // Room state has been generated, now we display it and see what the user wants to do
+                int thisRoom = room; // a fight may advance or retreat out of it
                 if (monster == MonstType.Null || monster == MonstType.Xeroc)
                     Console.WriteLine("Hmmm ... nobody else in the room.");
                 else
@@ -3459,8 +3461,8 @@ namespace HUtMSiTAPottNR
                     Console.Write("Oh no!  ");
                     if (!combat())
                         return false;
-                    if (room == 0)
-                        return true;
+                    if (room != thisRoom)
+                        continue;
                 }
 
                 if (state == 1 || monster == MonstType.Xeroc)
@@ -3641,7 +3643,7 @@ namespace HUtMSiTAPottNR
                             Console.WriteLine("Bad command, " + name + " the meathead!");
                             break;
                     }
-                } while (command != 'A' && command != 'R');
+                } while (command != 'A' && command != 'R' && room == thisRoom);
             }
             return true;
         }

@@ -30,6 +30,11 @@ namespace HUtMSiTAPottNR.Tests
             Assert.Contains("welcome to barbarianhood!", seen);
             int hp = int.Parse(Regex.Match(seen, @"You begin with (-?\d+) hit points").Groups[1].Value);
             Assert.InRange(hp, 1 + 4, 12 + 4); // d12 and a constitution of 16
+
+            c = new Character { name = "Bob", rnd = new Random(4) };
+            seen = Play.Run(() => c.generate(), said => "7");
+            Assert.Contains("welcome to rangerhood!", seen);
+            Assert.InRange(c.gold, 50 - 10, 200 - 10); // 5d4 x 10, less the 10 gp of gear
         }
 
         [Fact]
@@ -92,6 +97,11 @@ namespace HUtMSiTAPottNR.Tests
             Assert.Matches("(You hit|You missed) the", seen);
             Assert.Equal(2, Regex.Matches(seen, "The hobgoblin is dead!!").Count);
             Assert.Contains("All clear.", seen);
+
+            c = Barbarian(8);
+            int prompts = 0;
+            seen = Play.Run(() => c.dungeon("barbarian", c.WeaponName[6]), said => prompts++ == 0 ? "a" : null);
+            Assert.Contains("You enter room number 2.", seen.Substring(seen.IndexOf("Whew!")));
         }
     }
 }
