@@ -1925,7 +1925,7 @@ namespace HUtMSiTAPottNR
                     Console.WriteLine("\"FORM BLAZING CLUB!\"");
                     Console.WriteLine("Since this spell only lasts for one round at your level, you immediately try to smash your opponent with your new weapon.");
                     roll = rnd.Next(1, 21);
-                    if (roll < 19 - monsters[(int)monster].AC + ToHitAdj)
+                    if (roll < 19 - monsters[(int)monster].AC - ToHitAdj)
                     {
                         Console.WriteLine("You missed.  DOG gone it.");
                     }
@@ -1978,7 +1978,7 @@ namespace HUtMSiTAPottNR
                     Console.WriteLine("Ooch!  Ouch!  Aaah!  Oh, you mean you want to SPRAY the fire. . . .");
                     Console.WriteLine("All right, everybody take one point of damage.");
 
-                    for (int j = 0; j < number; ++j)
+                    for (int j = number; j > 0; --j)
                         if (!MonstTakeDmg(1, false, 20))
                             return false;
 
@@ -2207,7 +2207,7 @@ namespace HUtMSiTAPottNR
 
                     Console.WriteLine(" with a +3 to hit!");
                     roll = rnd.Next(1, 21);
-                    if (roll > 21 - monsters[(int)monster].AC + ReactionAdj)
+                    if (roll < 20 - 3 - monsters[(int)monster].AC - ReactionAdj)
                     {
                         Console.WriteLine("Aw shucks, you missed.");
                     }
@@ -2772,7 +2772,7 @@ namespace HUtMSiTAPottNR
                 if (i > 1 && shield < 2)
                     ++roll;
 
-                if (roll == 20 || roll > 1 && roll >= 19 - AC)
+                if (roll == 20 || roll > 1 && roll >= 19 - AC + protection)
                 {
                     Console.WriteLine("hits!");
                     if (monsters[(int)monster].damage > 0)
@@ -3681,7 +3681,7 @@ namespace HUtMSiTAPottNR
                         Console.WriteLine("It is physically impossible to sell a negative number" + " of anything.  Try again:");
                     else if (how_many > girdles)
                         Console.WriteLine("You don't have that many!  How many, really? ");
-                } while (how_many < 0 || how_many > girdles);
+                } while (!int.TryParse(line, out how_many) || how_many < 0 || how_many > girdles);
 
                 gold += 15000 * how_many;
                 girdles -= how_many;
@@ -3721,7 +3721,7 @@ namespace HUtMSiTAPottNR
                         Console.WriteLine("It is physically impossible to sell a negative number" + " of anything.  Try again:");
                     else if (how_many > holyswords)
                         Console.WriteLine("You only have " + holyswords + " of them!  Really, how many? ");
-                } while (how_many < 0 || how_many > holyswords);
+                } while (!int.TryParse(line, out how_many) || how_many < 0 || how_many > holyswords);
 
                 gold += 20000 * how_many;
                 holyswords -= how_many;
