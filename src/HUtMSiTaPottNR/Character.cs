@@ -3643,7 +3643,7 @@ namespace HUtMSiTAPottNR
                             Console.WriteLine("Bad command, " + name + " the meathead!");
                             break;
                     }
-                } while (command != 'A' && command != 'R' && room == thisRoom);
+                } while (room == thisRoom); // advancing, retreating or a fight's escape moves on
             }
             return true;
         }
