@@ -272,7 +272,7 @@ namespace HUtMSiTAPottNR
                     if (WeaponName[(int)char_class][(int)weapon].Length < 8)
                         Console.Write("\t");
 
-                    Console.WriteLine("1d" + (int)2 * ((int)weapon + 2) + "\t" + WeaponCost[(int)weapon]);
+                    Console.WriteLine("1d" + 2 * ((int)weapon + 2) + "\t" + WeaponCost[(int)weapon]);
                 }
             }
 
@@ -297,12 +297,12 @@ namespace HUtMSiTAPottNR
                     Console.WriteLine("So much for that.");
                     Done = true;
                 }
-                else if (choice < 1 || choice > 4 || string.IsNullOrEmpty(WeaponName[(int)char_class][(int)(choice - 1)]))
+                else if (choice < 1 || choice > 4 || string.IsNullOrEmpty(WeaponName[(int)char_class][choice - 1]))
                 {
                     // invalid weapon selection
                     Console.WriteLine("There IS no such weapon listed!");
                 }
-                else if (WeaponCost[(int)(choice - 1)] > gold)
+                else if (WeaponCost[choice - 1] > gold)
                 {
                     // the user can't afford the selection
                     Console.WriteLine("Sorry, you don't have the moola.");
@@ -311,9 +311,9 @@ namespace HUtMSiTAPottNR
                 {
                     // valid selection
 
-                    Console.WriteLine("Done!  You now have a " + WeaponName[(int)char_class][(int)(choice - 1)] + ".");
-                    ++weapons[(int)(choice - 1)];
-                    gold -= WeaponCost[(int)(choice - 1)];
+                    Console.WriteLine("Done!  You now have a " + WeaponName[(int)char_class][choice - 1] + ".");
+                    ++weapons[choice - 1];
+                    gold -= WeaponCost[choice - 1];
                     Console.Write("You have ");
                     WriteGold();
                     Console.WriteLine(" gold quidd remaining.");
@@ -359,12 +359,12 @@ namespace HUtMSiTAPottNR
 
             if (armor != 0)
             {
-                Console.Write("You already have " + armors[(int)armor].name + " armor.  Want to sell yours and buy more");
+                Console.Write("You already have " + armors[armor].name + " armor.  Want to sell yours and buy more");
 
                 if (Program.YesNo())
                 {
                     // sell the existing armor
-                    gold += armors[(int)armor].price;
+                    gold += armors[armor].price;
                     // character is now sans armor
                     armor = 0;
                 }
@@ -474,7 +474,7 @@ namespace HUtMSiTAPottNR
                                 Console.WriteLine("You now have " + armors[choice].name + " armor [armor class " +
                                     (10 - choice) + "] (being worn)");
 
-                                armor = (byte)choice;
+                                armor = choice;
                                 gold -= armors[choice].price;
                             }
                         }
@@ -499,11 +499,11 @@ namespace HUtMSiTAPottNR
 
                 if (shield > NoShield)
                 {
-                    Console.Write("You have a " + shields[(int)shield].name + " shield.  Want to sell it and buy another");
+                    Console.Write("You have a " + shields[shield].name + " shield.  Want to sell it and buy another");
 
                     if (Program.YesNo())
                     {
-                        gold += shields[(int)shield].price;
+                        gold += shields[shield].price;
                         shield = NoShield;
                     }
                 }
@@ -582,13 +582,13 @@ namespace HUtMSiTAPottNR
                         }
                     }
 
-                    shield = (byte)choice;
+                    shield = choice;
 
                     Console.WriteLine("Done!  Your armor class has now been reduced,");
                     Console.WriteLine("thanks to the efforts of your new and improved " +
-                        shields[(int)shield].name + " shield!");
+                        shields[shield].name + " shield!");
 
-                    gold -= shields[(int)shield].price;
+                    gold -= shields[shield].price;
                 }
             }
         }
@@ -1046,28 +1046,28 @@ namespace HUtMSiTAPottNR
                 case CharClass.Barbarian:
                 case CharClass.Ranger:
                     // fighting males
-                    gold = (double)(rnd.Next(1, 5) + rnd.Next(1, 5) + rnd.Next(1, 5) +
+                    gold = (rnd.Next(1, 5) + rnd.Next(1, 5) + rnd.Next(1, 5) +
                  rnd.Next(1, 5) + rnd.Next(1, 5)) * 10;
                     break;
                 case CharClass.Cleric:
                 case CharClass.Druid:
                     // followers
-                    gold = (double)(rnd.Next(1, 7) + rnd.Next(1, 7) + rnd.Next(1, 7)) * 10;
+                    gold = (rnd.Next(1, 7) + rnd.Next(1, 7) + rnd.Next(1, 7)) * 10;
                     break;
                 case CharClass.Thief:
                 case CharClass.Assassin:
                 case CharClass.Bard:
                     // sneaky types
-                    gold = (double)(rnd.Next(1, 7) + rnd.Next(1, 7)) * 10;
+                    gold = (rnd.Next(1, 7) + rnd.Next(1, 7)) * 10;
                     break;
                 case CharClass.MagicUser:
                 case CharClass.Illusionist:
                     // accumulators of magic knowledge
-                    gold = (double)(rnd.Next(1, 5) + 1) * 10;
+                    gold = (rnd.Next(1, 5) + 1) * 10;
                     break;
                 case CharClass.Monk:
                     // Monk
-                    gold = (double)rnd.Next(1, 5) + rnd.Next(1, 5) + rnd.Next(1, 5) +
+                    gold = rnd.Next(1, 5) + rnd.Next(1, 5) + rnd.Next(1, 5) +
                          rnd.Next(1, 5) + rnd.Next(1, 5);
                     break;
                 default:
@@ -1362,7 +1362,7 @@ namespace HUtMSiTAPottNR
             else if (armor == 0)
                 Console.Write("none");
             else
-                Console.Write(armors[(int)armor].name);
+                Console.Write(armors[armor].name);
 
             Console.WriteLine("\tClass: " + classes[(int)char_class].name);
             Console.Write("Shield: ");
@@ -1373,7 +1373,7 @@ namespace HUtMSiTAPottNR
             }
             else
             {
-                Console.WriteLine(shields[(int)shield].name);
+                Console.WriteLine(shields[shield].name);
             }
 
             ArmorClass();
@@ -1597,10 +1597,10 @@ namespace HUtMSiTAPottNR
             }
 
             if (armor > 0)
-                Console.WriteLine(armors[(int)armor].name + " armor (which you're wearing)");
+                Console.WriteLine(armors[armor].name + " armor (which you're wearing)");
 
             if (shield > NoShield)
-                Console.WriteLine("A " + shields[(int)shield].name + " shield");
+                Console.WriteLine("A " + shields[shield].name + " shield");
 
             if (girdles == 1)
                 Console.WriteLine("A girdle of ogre strength");
@@ -2575,7 +2575,7 @@ namespace HUtMSiTAPottNR
                             for (i = 0; i < 4; ++i)
                                 if (spells[i].ID != 0)
                                 {
-                                    Console.WriteLine("[" + (int)(i + 1) + "] " + spells[i].name);
+                                    Console.WriteLine("[" + (i + 1) + "] " + spells[i].name);
                                     anySpell = true;
                                 }
 
@@ -2953,7 +2953,7 @@ namespace HUtMSiTAPottNR
                 }
                 else
                 {
-                    damage = DieRoll(((DieType)w)) + plus + DmgBonus(w);
+                    damage = DieRoll((DieType)w) + plus + DmgBonus(w);
                 }
 
                 if (!MonstTakeDmg(damage, WType == 3, roll))
@@ -3030,7 +3030,7 @@ namespace HUtMSiTAPottNR
                         case TreasureType.Pt:
                             d = rnd.Next(1, 7);
                             Console.WriteLine("" + d + " platinum pieces.");
-                            gold += (double)d * 5;
+                            gold += d * 5;
                             break;
                     }
                 }
@@ -3145,9 +3145,9 @@ namespace HUtMSiTAPottNR
                     }
                     else
                     {
-                        gold += (double)3000 * (10 - brace);
+                        gold += 3000 * (10 - brace);
                     }
-                    armor = (byte)roll;
+                    armor = roll;
                     brace = 10;
                     ArmorClass();
                 }
@@ -3191,7 +3191,7 @@ namespace HUtMSiTAPottNR
                     if (armor > 0)
                         gold += armors[armor].price;
                     armor = 0;
-                    brace = (byte)roll;
+                    brace = roll;
                     ArmorClass();
                 }
                 return;
