@@ -490,7 +490,7 @@ namespace HUtMSiTAPottNR
             {
                 Console.WriteLine("My gods, you're already flat broke!");
             }
-            else if ((int)char_class >= 8 && char_class != CharClass.Assassin)
+            else if (char_class >= CharClass.MagicUser && char_class != CharClass.Assassin)
                 // character cannot use a shield
                 Console.WriteLine("You cannot carry a shield.");
             else
@@ -735,19 +735,19 @@ namespace HUtMSiTAPottNR
                         AC_adj = 0;
                     break;
                 case Abilities.Com:
-                    if (stats[5] == 3)
+                    if (stats[(int)Abilities.Cha] == 3)
                         val -= 5;
-                    else if (stats[5] == 4 || stats[5] == 5)
+                    else if (stats[(int)Abilities.Cha] == 4 || stats[(int)Abilities.Cha] == 5)
                         val -= 3;
-                    else if (stats[5] >= 6 && stats[5] <= 8)
+                    else if (stats[(int)Abilities.Cha] >= 6 && stats[(int)Abilities.Cha] <= 8)
                         val -= 1;
-                    else if (stats[5] >= 13 && stats[5] <= 15)
+                    else if (stats[(int)Abilities.Cha] >= 13 && stats[(int)Abilities.Cha] <= 15)
                         val += 1;
-                    else if (stats[5] == 16 || stats[5] == 17)
+                    else if (stats[(int)Abilities.Cha] == 16 || stats[(int)Abilities.Cha] == 17)
                         val += 2;
-                    else if (stats[5] == 18)
+                    else if (stats[(int)Abilities.Cha] == 18)
                         val += 3;
-                    else if (stats[5] > 18)
+                    else if (stats[(int)Abilities.Cha] > 18)
                         val += 5;
                     break;
             }
@@ -910,7 +910,7 @@ namespace HUtMSiTAPottNR
             Abilities stat;
 
             int i, j, k;
-            bool quali = default;
+            bool quali = false;
             bool done = false;
             string line;
 
@@ -965,9 +965,7 @@ namespace HUtMSiTAPottNR
                 Console.WriteLine();
                 Console.WriteLine("You may become:");
 
-                const int NUM_CHR_CLASSES = 13;
-
-                for (charclass = CharClass.Cavalier; charclass <= (CharClass)NUM_CHR_CLASSES; ++charclass)
+                for (charclass = CharClass.Cavalier; charclass < CharClass.NumCharClasses; ++charclass)
                 {
                     quali = true;
                     for (stat = Abilities.Str; stat < Abilities.Com; ++stat)
@@ -1001,9 +999,7 @@ namespace HUtMSiTAPottNR
 
                 line = Console.ReadLine();
 
-                const int BRD_NUM = 14;
-
-                if (!int.TryParse(line, out i) || i <= 0 || i >= BRD_NUM)
+                if (!int.TryParse(line, out i) || i <= 0 || i >= (int)CharClass.NumCharClasses)
                 {
                     Console.WriteLine("That's not right!  That's not even wrong!");
                     quali = false;
@@ -2509,7 +2505,7 @@ namespace HUtMSiTAPottNR
                 char input = line.Length < 1 ? '\0' : line[0];
 
                 if (input >= 'a' && input <= 'z')
-                    input = (char)(input - 32);
+                    input = (char)(input - ' ');
 
                 switch (input)
                 {
@@ -2628,7 +2624,7 @@ namespace HUtMSiTAPottNR
                     case 'M':
                     case 'N':
                         {
-                            Weapon W = (Weapon)(input - 75);
+                            Weapon W = (Weapon)(input - 'K');
                             if (weapons[(int)W] == 0)
                                 Console.WriteLine("You don't have the appropriate weapon.");
                             else
@@ -2658,7 +2654,7 @@ namespace HUtMSiTAPottNR
                     case 'U':
                     case 'V':
                         {
-                            Weapon w = (Weapon)(input - 83);
+                            Weapon w = (Weapon)(input - 'S');
                             if (plus1[(int)w] == 0)
                                 Console.WriteLine("You don't have that magic weapon.");
                             else
@@ -2675,7 +2671,7 @@ namespace HUtMSiTAPottNR
                     case 'Y':
                     case 'Z':
                         {
-                            Weapon w = (Weapon)(input - 87);
+                            Weapon w = (Weapon)(input - 'W');
                             if (vorpal[(int)w] == 0)
                                 Console.WriteLine("You don't have that vorpal weapon.");
                             else
@@ -3486,7 +3482,7 @@ namespace HUtMSiTAPottNR
                         command = line[0];
 
                         if (command >= 'a' && command <= 'z')
-                            command = (char)(command - (char)32);
+                            command = (char)(command - ' ');
                     }
 
                     switch (command)
