@@ -2732,11 +2732,11 @@ namespace HUtMSiTAPottNR
                     Console.WriteLine("You feel your sight returning just in time to see...");
             }
 
-            int thisManyTiamats = number;
+            int thisManyAttacks = number;
             if (monster == MonstType.Tiamat)
-                thisManyTiamats += 4;
+                thisManyAttacks += 4;
 
-            for (int i = 1; i <= thisManyTiamats; ++i)
+            for (int i = 1; i <= thisManyAttacks; ++i)
             {
                 Console.Write("The " + monsters[(int)monster].name + " attacks and ");
 
